@@ -161,9 +161,9 @@ namespace Autoupdate {
                 string selectedPath = folderBrowserDialog.SelectedPath;
                 
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                // num is the index of the last backslash in BaseDirectory, and text is everything
-                // before it. With C:\Game\, num is 7 and text is C:\Game.
-                int num = baseDirectory.LastIndexOf ("\\");
+                // num is the index of the last directory separator in BaseDirectory, and text is
+                // everything before it. With C:\Game\, num is 7 and text is C:\Game.
+                int num = baseDirectory.LastIndexOf (System.IO.Path.DirectorySeparatorChar);
                 string text = baseDirectory.Substring (0, num);
                 this.txtScreenshot.Text = selectedPath;
                 if (selectedPath.Contains (text)) {
