@@ -1,7 +1,4 @@
 namespace Autoupdate.Properties {
-    /// <summary>
-    /// A strongly-typed resource class, for looking up localized strings, etc.
-    /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute ("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute ()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute ()]
@@ -12,9 +9,6 @@ namespace Autoupdate.Properties {
         internal Resources () {
         }
 
-        /// <summary>
-        /// Returns the cached ResourceManager instance used by this class.
-        /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute (global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
