@@ -15,6 +15,10 @@ namespace Autoupdate.Tests {
         private string previous = Environment.CurrentDirectory;
         private INIFile ui = new INIFile ("UiCommon.ini");
         private INIFile config = new INIFile ("config.ini");
+        /// <summary>
+        /// The program's folder as btnBrowse_Click finds it: BaseDirectory up to its last separator.
+        /// </summary>
+        private static string program = AppDomain.CurrentDomain.BaseDirectory.Substring (0, AppDomain.CurrentDomain.BaseDirectory.LastIndexOf (Path.DirectorySeparatorChar));
 
         public SettingsTests () {
             Directory.CreateDirectory (this.folder);
@@ -152,9 +156,7 @@ namespace Autoupdate.Tests {
 
         [Fact]
         public void AFolderInsideTheProgramsFolderIsStoredFromItsSeparatorOn () {
-            // The program's folder as btnBrowse_Click finds it: BaseDirectory up to its last separator.
-            string program = AppDomain.CurrentDomain.BaseDirectory.Substring (0, AppDomain.CurrentDomain.BaseDirectory.LastIndexOf (Path.DirectorySeparatorChar));
-            string shots = Directory.CreateDirectory (Path.Combine (program, "Shots")).FullName;
+            string shots = Directory.CreateDirectory (Path.Combine (SettingsTests.program, "Shots")).FullName;
             try {
                 frmSettings form = this.Open ("", "CapPath=" + shots + "\r\n");
                 Assert.Equal (Path.DirectorySeparatorChar + "Shots", Browse (form));
@@ -167,8 +169,7 @@ namespace Autoupdate.Tests {
 
         [Fact]
         public void TheProgramsFolderGivesScreenShotAndAFolderElsewhereIsStoredWhole () {
-            string program = AppDomain.CurrentDomain.BaseDirectory.Substring (0, AppDomain.CurrentDomain.BaseDirectory.LastIndexOf (Path.DirectorySeparatorChar));
-            frmSettings form = this.Open ("", "CapPath=" + program + "\r\n");
+            frmSettings form = this.Open ("", "CapPath=" + SettingsTests.program + "\r\n");
             Assert.Equal ("ScreenShot", Browse (form));
             form.Close ();
             form = this.Open ("", "CapPath=" + this.folder + "\r\n");
