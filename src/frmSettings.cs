@@ -166,7 +166,7 @@ namespace Autoupdate {
                 int num = baseDirectory.LastIndexOf (System.IO.Path.DirectorySeparatorChar);
                 string text = baseDirectory.Substring (0, num);
                 this.txtScreenshot.Text = selectedPath;
-                if (selectedPath.Contains (text)) {
+                if (selectedPath == text || selectedPath.StartsWith (text + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal)) {
                     // With a base directory of C:\Game\, a chosen C:\Game\Shots is stored as
                     // \Shots, from the separator on. Choosing C:\Game itself leaves an empty
                     // string, which falls back to the default name ScreenShot.
@@ -176,6 +176,7 @@ namespace Autoupdate {
                     }
                 }
             }
+            folderBrowserDialog.Dispose ();
         }
 
         private void SclMusic_Scroll_1 (object sender, ScrollEventArgs e) {

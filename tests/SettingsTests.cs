@@ -175,6 +175,14 @@ namespace Autoupdate.Tests {
             form = this.Open ("", "CapPath=" + this.folder + "\r\n");
             Assert.Equal (this.folder, Browse (form));
             form.Close ();
+            string sibling = Directory.CreateDirectory (SettingsTests.program + "Old").FullName;
+            try {
+                form = this.Open ("", "CapPath=" + sibling + "\r\n");
+                Assert.Equal (sibling, Browse (form));
+                form.Close ();
+            } finally {
+                Directory.Delete (sibling);
+            }
         }
     }
 }
