@@ -32,12 +32,8 @@ namespace Autoupdate {
         /// Window mode, resolution and volume live in the file named by the UiCommon setting. The
         /// screenshot folder lives in config.ini.
         /// </summary>
-        private INIFile newini = new INIFile (Autoupdate.Properties.Settings.Default.UiCommon);
-        /// <summary>
-        /// Static, so every instance of the dialog shares one INIFile for config.ini.
-        /// </summary>
-        private static readonly INIFile iNIFile = new INIFile ("config.ini");
-        private INIFile newcfg = frmSettings.iNIFile;
+        private INIFile uiCommonIni = new INIFile (Autoupdate.Properties.Settings.Default.UiCommon);
+        private INIFile configIni = new INIFile ("config.ini");
 
         public frmSettings () {
             InitializeComponent ();
@@ -48,10 +44,10 @@ namespace Autoupdate {
         /// the ini files.
         /// </summary>
         private void FrmSettings_Load (object sender, EventArgs e) {
-            string read = this.newini.Read ("Options", "option_06");
-            string read2 = this.newini.Read ("Options", "option_00");
-            string text = this.newini.Read ("Options", "option_04");
-            string text2 = this.newini.Read ("Options", "option_05");
+            string read = this.uiCommonIni.Read ("Options", "option_06");
+            string read2 = this.uiCommonIni.Read ("Options", "option_00");
+            string text = this.uiCommonIni.Read ("Options", "option_04");
+            string text2 = this.uiCommonIni.Read ("Options", "option_05");
             // Each inner assignment yields the value it stores, so the two radios always end up
             // opposite. Only a stored "1" selects largeWnd, and any other value selects smallWnd.
             // Changing Checked here raises smallWnd_CheckedChanged, so opening the dialog writes
@@ -82,7 +78,7 @@ namespace Autoupdate {
             if (text2 == "0") {
                 this.muteSound.Checked = true;
             }
-            string screenshot_folder = this.newcfg.Read ("Client", "CapPath");
+            string screenshot_folder = this.configIni.Read ("Client", "CapPath");
             
             // An empty CapPath shows the default name ScreenShot, which is then saved on close.
             if (screenshot_folder == "") {
@@ -100,10 +96,10 @@ namespace Autoupdate {
         /// </summary>
         private void smallWnd_CheckedChanged (object sender, EventArgs e) {
             if (this.smallWnd.Checked) {
-                this.newini.Write ("Options", "option_06", "0");
+                this.uiCommonIni.Write ("Options", "option_06", "0");
                 return;
             }
-            this.newini.Write ("Options", "option_06", "1");
+            this.uiCommonIni.Write ("Options", "option_06", "1");
         }
 
         /// <summary>
@@ -112,10 +108,10 @@ namespace Autoupdate {
         /// </summary>
         private void btnWnd_CheckedChanged (object sender, EventArgs e) {
             if (this.btnWnd.Checked) {
-                this.newini.Write ("Options", "option_00", "0");
+                this.uiCommonIni.Write ("Options", "option_00", "0");
                 return;
             }
-            this.newini.Write ("Options", "option_00", "1");
+            this.uiCommonIni.Write ("Options", "option_00", "1");
         }
 
         /// <summary>
@@ -148,9 +144,9 @@ namespace Autoupdate {
         /// handler.
         /// </summary>
         private void frmSettings_FormClosing (object sender, FormClosingEventArgs e) {
-            this.newini.Write ("Options", "option_04", this.sclMusic.Value.ToString ());
-            this.newini.Write ("Options", "option_05", this.sclSound.Value.ToString ());
-            this.newcfg.Write ("Client", "CapPath", this.txtScreenshot.Text);
+            this.uiCommonIni.Write ("Options", "option_04", this.sclMusic.Value.ToString ());
+            this.uiCommonIni.Write ("Options", "option_05", this.sclSound.Value.ToString ());
+            this.configIni.Write ("Client", "CapPath", this.txtScreenshot.Text);
         }
 
         private void btnBrowse_Click (object sender, EventArgs e) {
