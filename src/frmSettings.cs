@@ -44,49 +44,49 @@ namespace Autoupdate {
         /// the ini files.
         /// </summary>
         private void FrmSettings_Load (object sender, EventArgs e) {
-            string read = this.uiCommonIni.Read ("Options", "option_06");
-            string read2 = this.uiCommonIni.Read ("Options", "option_00");
-            string text = this.uiCommonIni.Read ("Options", "option_04");
-            string text2 = this.uiCommonIni.Read ("Options", "option_05");
+            string resolution = this.uiCommonIni.Read ("Options", "option_06");
+            string windowMode = this.uiCommonIni.Read ("Options", "option_00");
+            string musicText = this.uiCommonIni.Read ("Options", "option_04");
+            string soundText = this.uiCommonIni.Read ("Options", "option_05");
             // Each inner assignment yields the value it stores, so the two radios always end up
             // opposite. Only a stored "1" selects largeWnd, and any other value selects smallWnd.
             // Changing Checked here raises smallWnd_CheckedChanged, so opening the dialog writes
             // option_06 back as "0" or "1".
-            this.largeWnd.Checked = !(this.smallWnd.Checked = (read != "1"));
+            this.largeWnd.Checked = !(this.smallWnd.Checked = (resolution != "1"));
             // Same rule for option_00: only "1" selects full screen. The btnWnd_CheckedChanged
             // handler rewrites the key on load.
-            this.btnFullScr.Checked = !(this.btnWnd.Checked = (read2 != "1"));
+            this.btnFullScr.Checked = !(this.btnWnd.Checked = (windowMode != "1"));
             
-            int index;
-            if (! int.TryParse (text, out index)) {
-                text = "0";
+            int musicVolume;
+            if (! int.TryParse (musicText, out musicVolume)) {
+                musicText = "0";
             }
-            int index2;
-            if (! int.TryParse (text2, out index2)) {
-                text2 = "0";
+            int soundVolume;
+            if (! int.TryParse (soundText, out soundVolume)) {
+                soundText = "0";
             }
-            // A failed parse leaves index at 0 and text at "0", so the bar starts at zero and the
-            // mute box below gets checked. Setting Value does not raise Scroll, so the scroll
-            // handlers do not run here.
-            this.sclMusic.Value = index;
-            this.sclSound.Value = index2;
+            // A failed parse leaves the volume at 0 and its text at "0", so the bar starts at zero
+            // and the mute box below gets checked. Setting Value does not raise Scroll, so the
+            // scroll handlers do not run here.
+            this.sclMusic.Value = musicVolume;
+            this.sclSound.Value = soundVolume;
             // The test is on the text, so a stored "00" puts the bar at 0 without checking the
             // mute box. Checking it runs muteMusic_CheckedChanged, which also disables the bar.
-            if (text == "0") {
+            if (musicText == "0") {
                 this.muteMusic.Checked = true;
             }
-            if (text2 == "0") {
+            if (soundText == "0") {
                 this.muteSound.Checked = true;
             }
-            string screenshot_folder = this.configIni.Read ("Client", "CapPath");
+            string screenshotFolder = this.configIni.Read ("Client", "CapPath");
             
             // An empty CapPath shows the default name ScreenShot, which is then saved on close.
-            if (screenshot_folder == "") {
+            if (screenshotFolder == "") {
                 this.txtScreenshot.Text = "ScreenShot";
                 return;
             }
             
-            this.txtScreenshot.Text = screenshot_folder;
+            this.txtScreenshot.Text = screenshotFolder;
         }
 
         /// <summary>
@@ -157,16 +157,17 @@ namespace Autoupdate {
                 string selectedPath = folderBrowserDialog.SelectedPath;
                 
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                // num is the index of the last directory separator in BaseDirectory, and text is
-                // everything before it. With C:\Game\, num is 7 and text is C:\Game.
-                int num = baseDirectory.LastIndexOf (System.IO.Path.DirectorySeparatorChar);
-                string text = baseDirectory.Substring (0, num);
+                // separatorIndex is the index of the last directory separator in BaseDirectory, and
+                // programFolder is everything before it. With C:\Game\, separatorIndex is 7 and
+                // programFolder is C:\Game.
+                int separatorIndex = baseDirectory.LastIndexOf (System.IO.Path.DirectorySeparatorChar);
+                string programFolder = baseDirectory.Substring (0, separatorIndex);
                 this.txtScreenshot.Text = selectedPath;
-                if (selectedPath == text || selectedPath.StartsWith (text + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal)) {
+                if (selectedPath == programFolder || selectedPath.StartsWith (programFolder + System.IO.Path.DirectorySeparatorChar, StringComparison.Ordinal)) {
                     // With a base directory of C:\Game\, a chosen C:\Game\Shots is stored as
                     // \Shots, from the separator on. Choosing C:\Game itself leaves an empty
                     // string, which falls back to the default name ScreenShot.
-                    this.txtScreenshot.Text = selectedPath.Substring (num);
+                    this.txtScreenshot.Text = selectedPath.Substring (separatorIndex);
                     if (this.txtScreenshot.Text == "") {
                         this.txtScreenshot.Text = "ScreenShot";
                     }
