@@ -26,7 +26,7 @@ namespace Autoupdate {
         private GroupBox groupBox1;
         private RadioButton largeWnd;
         private RadioButton smallWnd;
-        private Button button1;
+        private Button btnConfirm;
 
         /// <summary>
         /// Window mode, resolution and volume live in the file named by the UiCommon setting. The
@@ -140,7 +140,7 @@ namespace Autoupdate {
 
         /// <summary>
         /// Volumes and the screenshot folder are saved only here. Window mode and resolution are
-        /// written as soon as a radio changes. Button1_Click's Close also passes through this
+        /// written as soon as a radio changes. btnConfirm_Click's Close also passes through this
         /// handler.
         /// </summary>
         private void frmSettings_FormClosing (object sender, FormClosingEventArgs e) {
@@ -176,7 +176,7 @@ namespace Autoupdate {
             folderBrowserDialog.Dispose ();
         }
 
-        private void SclMusic_Scroll_1 (object sender, ScrollEventArgs e) {
+        private void sclMusic_Scroll (object sender, ScrollEventArgs e) {
             // Dragging to 0 mutes and disables the bar. After that, only unchecking the mute box
             // brings it back, at 50.
             if (e.NewValue <= 0) {
@@ -209,7 +209,7 @@ namespace Autoupdate {
         /// The form has no border or control box, so this button is the visible way to close it and
         /// save.
         /// </summary>
-        private void Button1_Click (object sender, EventArgs e) {
+        private void btnConfirm_Click (object sender, EventArgs e) {
             Close ();
         }
 
@@ -237,7 +237,7 @@ namespace Autoupdate {
             this.groupBox1 = new GroupBox ();
             this.largeWnd = new RadioButton ();
             this.smallWnd = new RadioButton ();
-            this.button1 = new Button ();
+            this.btnConfirm = new Button ();
             this.groupBox5.SuspendLayout ();
             this.groupBox4.SuspendLayout ();
             this.groupBox3.SuspendLayout ();
@@ -349,7 +349,7 @@ namespace Autoupdate {
             this.sclMusic.Size = new Size (189, 17);
             this.sclMusic.TabIndex = 2;
             this.sclMusic.TabStop = true;
-            this.sclMusic.Scroll += new ScrollEventHandler (this.SclMusic_Scroll_1);
+            this.sclMusic.Scroll += new ScrollEventHandler (this.sclMusic_Scroll);
             // 
             // groupBox2
             // 
@@ -423,15 +423,15 @@ namespace Autoupdate {
             this.smallWnd.UseVisualStyleBackColor = true;
             this.smallWnd.CheckedChanged += new EventHandler (this.smallWnd_CheckedChanged);
             // 
-            // button1
+            // btnConfirm
             // 
-            this.button1.Location = new Point (347, 345);
-            this.button1.Name = "button1";
-            this.button1.Size = new Size (75, 23);
-            this.button1.TabIndex = 16;
-            this.button1.Text = "✔Confirm";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new EventHandler (this.Button1_Click);
+            this.btnConfirm.Location = new Point (347, 345);
+            this.btnConfirm.Name = "btnConfirm";
+            this.btnConfirm.Size = new Size (75, 23);
+            this.btnConfirm.TabIndex = 16;
+            this.btnConfirm.Text = "✔Confirm";
+            this.btnConfirm.UseVisualStyleBackColor = true;
+            this.btnConfirm.Click += new EventHandler (this.btnConfirm_Click);
             // 
             // frmSettings
             // 
@@ -441,7 +441,7 @@ namespace Autoupdate {
             this.BackgroundImage = Autoupdate.Properties.Resources.config1;
             this.ClientSize = new Size (446, 386);
             this.ControlBox = false;
-            this.Controls.Add (this.button1);
+            this.Controls.Add (this.btnConfirm);
             this.Controls.Add (this.groupBox5);
             this.Controls.Add (this.groupBox4);
             this.Controls.Add (this.groupBox2);

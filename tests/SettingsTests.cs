@@ -147,7 +147,7 @@ namespace Autoupdate.Tests {
         [Fact]
         public void ConfirmClosesAndSaves () {
             frmSettings form = this.Open ("option_04=30\r\noption_05=40\r\n", "");
-            Find<Button> (form, "button1").PerformClick ();
+            Find<Button> (form, "btnConfirm").PerformClick ();
             Assert.True (form.IsDisposed);
             Assert.Equal ("30", this.ui.Read ("Options", "option_04"));
             Assert.Equal ("40", this.ui.Read ("Options", "option_05"));
